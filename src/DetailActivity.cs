@@ -21,7 +21,6 @@ using Android.Content.Res;
 using Android.Util;
 using Android.Webkit;
 using Android.Gms.Ads;
-using Android.Support.V7.App;
 
 namespace DrateRo.WelriTec
 {
@@ -869,6 +868,15 @@ namespace DrateRo.WelriTec
                 intShowContentId = 1;
                 LoadBottmPanelContent();
             }
+        }
+
+        /// <summary>
+        /// True for an absolute http or https address.
+        /// </summary>
+        private bool IsValidURL(string strURL)
+        {
+            System.Uri uriResult;
+            return System.Uri.TryCreate(strURL, UriKind.Absolute, out uriResult) && (uriResult.Scheme == System.Uri.UriSchemeHttp || uriResult.Scheme == System.Uri.UriSchemeHttps);
         }
 
         private void ShowImageFromWeb()

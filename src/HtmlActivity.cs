@@ -7,15 +7,12 @@ using Android.Media;
 using Android.Gms.Ads;
 using Android.Net;
 using Android.OS;
-using Android.Preferences;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using System;
 using System.Threading;
 using System.Reflection;
-using Java.Nio;
-using Java.Text;
 
 namespace DrateRo.WelriTec
 {

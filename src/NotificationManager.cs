@@ -2,7 +2,6 @@ using System;
 using Android.Media;
 using Java.Lang;
 using Android.App;
-using Java.Interop;
 using Android.Runtime;
 using Android.Content;
 using Android.Widget;

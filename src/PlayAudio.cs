@@ -1,0 +1,9 @@
+namespace DrateRo.WelriTec
+{
+    /// <summary>
+    /// The player screens' receiver of audio focus notifications.
+    /// </summary>
+    public class PlayAudio : INotificationReceiver
+    {
+    }
+}
