@@ -17,4 +17,6 @@ service_pid=$!
 trap 'kill "$service_pid" 2>/dev/null || true' EXIT
 sleep 1
 mkdir -p .device
-HOME="$PWD/.device" mono "$launcher"
+# The app blocks pool threads while it waits for the service; Mono's pool of one thread a core
+# would hold back its timers meanwhile.
+HOME="$PWD/.device" MONO_THREADS_PER_CPU=16 mono "$launcher"
