@@ -79,7 +79,7 @@ namespace WelriTec.Tests
         /// </summary>
         public AppRun Launch(Action<Device> prepare = null)
         {
-            Device?.Quit();
+            Quit();
             Helper.GetField("USERID").SetValue(null, "");
             Helper.GetField("ServiceURL").SetValue(null, "");
             Helper.GetField("Theme").SetValue(null, 2);
@@ -148,9 +148,24 @@ namespace WelriTec.Tests
             return (m.Groups[1].Value, m.Groups[2].Value == "playing", int.Parse(m.Groups[3].Value));
         }
 
+        /// <summary>Ends the app and lets its service calls in flight finish, before a next run resets its state.</summary>
+        void Quit()
+        {
+            if (Device == null)
+                return;
+            Device.Quit();
+            int length;
+            do
+            {
+                length = ServiceLog.ToString().Length;
+                Thread.Sleep(500);
+            }
+            while (ServiceLog.ToString().Length != length);
+        }
+
         public void Dispose()
         {
-            Device?.Quit();
+            Quit();
             server.Stop();
         }
     }
