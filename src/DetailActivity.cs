@@ -746,6 +746,8 @@ namespace DrateRo.WelriTec
 
                 int FromPlayStoreAppEnd = Convert.ToInt32(GetString(Resource.String.FromPlayStoreAppEnd));
 
+                // The panel may be shown more than once, so the list starts empty each time.
+                tableItems.Clear();
                 // Rows are added from 700 up to FromPlayStoreAppEnd, then from
                 // OurPlayStoreAppStart down to 300. A number without matching AppCaption/AppIcon
                 // strings throws inside its own try and is skipped.

@@ -92,13 +92,15 @@ namespace WelriTec.Tests
         [Fact]
         public void PlayerBottomPanel_FallsBackToTheAppsList_OnABadAddressOrAFailedDownload()
         {
-            foreach (var row in new[] { Row(3, 5, "not an address"), Row(2, 5, "{base}www/missing.png") })
+            foreach (var row in new[] { Row(3, 1, "not an address"), Row(2, 1, "{base}www/missing.png") })
             {
                 using (var app = new AppRun(row))
                 {
                     string screen = app.Launch().Do("item listView_HomeScreen 0").WaitFor(s => Line(s, "linearLayoutAllApps") == "linearLayoutAllApps LinearLayout", 4);
                     Assert.Equal("linearLayoutWebView LinearLayout gone", Line(screen, "linearLayoutWebView"));
                     Assert.Equal("linearLayoutImageView LinearLayout gone", Line(screen, "linearLayoutImageView"));
+                    // The list is shown again once the row's time is over, with the same rows.
+                    Assert.StartsWith("listView ListView rows=4 ", Line(app.Do("wait 1.5").Screen, "listView"));
                 }
             }
         }
