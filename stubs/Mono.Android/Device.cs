@@ -242,7 +242,8 @@ namespace AndroidStandIn
 
         void Run(string[] words)
         {
-            View view = words.Length > 1 ? Find(Foreground.Content, words[1]) : null;
+            int id = words.Length > 1 ? Resources.GetIdentifier(words[1], "id", null) : 0;
+            View view = id != 0 ? Foreground.Content.FindViewById(id) : null;
             int number = 0;
             bool numeric = words.Length == 3 && int.TryParse(words[2], out number);
             if (words[0] == "screen" && words.Length == 1)
@@ -264,13 +265,6 @@ namespace AndroidStandIn
                 AudioManager.Listener.OnAudioFocusChange((AudioFocus)Enum.Parse(typeof(AudioFocus), words[1]));
             else
                 Out.WriteLine("error: cannot do \"" + string.Join(" ", words) + "\"");
-        }
-
-        View Find(View view, string idName)
-        {
-            if (view == null || Resources.NameOf(view.Id) == idName)
-                return view;
-            return view.Children.Select(child => Find(child, idName)).FirstOrDefault(found => found != null);
         }
 
         /// <summary>The foreground screen, read on the UI thread.</summary>
