@@ -1,6 +1,6 @@
 // The host's part only, as Android's launcher would do it: starts the app's main launcher
 // activity on the stand-in device, prints the screen, then passes each typed user command to the
-// device until "quit" or the app ends.
+// device until "quit" or the app ends, then ends the process.
 using System;
 using System.Reflection;
 using AndroidStandIn;
@@ -18,6 +18,8 @@ namespace Launcher
             while (!device.Ended && (line = Console.ReadLine()) != null && line.Trim() != "quit")
                 device.Execute(line);
             device.Quit();
+            // As Android ends the app's process: calls of the app still under way end with it.
+            Environment.Exit(0);
         }
     }
 }
