@@ -120,8 +120,7 @@ namespace DrateRo.WelriTec
                     button_Next.SetOnClickListener(new button_NextOnClickListener(this));
                     button_Prev.SetOnClickListener(new button_PrevOnClickListener(this));
 
-                    // Loads track 1 before the Completion handler is attached below. Only this
-                    // first player gets that handler.
+                    // Loads track 1; PlayNextPrev gives each new player its Completion handler.
                     PlayNextPrev();
                     SetLanguage();
 
@@ -141,14 +140,6 @@ namespace DrateRo.WelriTec
                         if (_player.IsPlaying == true)
                             _player.SeekTo(_player.CurrentPosition - AudioSkipDuration);
                     };
-                    if (_player != null)
-                    {
-                        _player.Completion += delegate
-                        {
-                            buttonStart.SetBackgroundResource(Android.Resource.Drawable.IcMediaPlay);
-                            if (timerCountDown != null) timerCountDown.Dispose();
-                        };
-                    }
                 }
                 catch (System.Exception ex)
                 {
@@ -446,7 +437,7 @@ namespace DrateRo.WelriTec
                     {
                         timerCountDown.Dispose();
                     }
-                    // The old player is only paused, never released, before SetAudio replaces it.
+                    // SetAudio releases the old player before it loads the new track.
                     NowPlaying = NowPlaying + 1;
                     if (NowPlaying > itemCount)
                     {
@@ -527,6 +518,7 @@ namespace DrateRo.WelriTec
                 {
                     Intent Mainintent = new Intent(this, typeof(MainActivity));
                     this.StartActivity(Mainintent);
+                    Finish();
                 }
             }
             catch (System.Exception ex)
@@ -547,6 +539,14 @@ namespace DrateRo.WelriTec
                     textViewTime.Text = string.Empty;
                     buttonStart.SetBackgroundResource(Android.Resource.Drawable.IcMediaPlay);
                     SetAudio();
+                    if (_player != null)
+                    {
+                        _player.Completion += delegate
+                        {
+                            buttonStart.SetBackgroundResource(Android.Resource.Drawable.IcMediaPlay);
+                            if (timerCountDown != null) timerCountDown.Dispose();
+                        };
+                    }
                 }
                 catch (System.Exception ex)
                 {
@@ -569,6 +569,10 @@ namespace DrateRo.WelriTec
                 string AudioFile = GetString(Resources.GetIdentifier("AudioFile" + NowPlaying.ToString(), "string", this.ApplicationInfo.PackageName));
                 // Shows the track caption in the time view until the progress timer overwrites it.
                 textViewTime.SetText(Resources.GetIdentifier("AudioCaption" + NowPlaying.ToString(), "string", this.ApplicationInfo.PackageName));
+                if (_player != null)
+                {
+                    _player.Release();
+                }
                 // MediaPlayer.Create returns null when the resource cannot be played, which leaves
                 // _player null.
                 _player = MediaPlayer.Create(this, Resources.GetIdentifier(AudioFile.ToLower(), "raw", this.ApplicationInfo.PackageName));
@@ -634,6 +638,18 @@ namespace DrateRo.WelriTec
             if (objAdView1 != null)
             {
                 objAdView1.Destroy();
+            }
+            if (timerCountDown != null)
+            {
+                timerCountDown.Dispose();
+            }
+            if (timerPlayAds != null)
+            {
+                timerPlayAds.Dispose();
+            }
+            if (_player != null)
+            {
+                _player.Release();
             }
             base.OnDestroy();
         }

@@ -164,10 +164,16 @@ namespace Android.Media
             Completion?.Invoke(this, EventArgs.Empty);
         }
 
-        protected override void Dispose(bool disposing)
+        /// <summary>Stops the player and frees it, as Android's release does.</summary>
+        public void Release()
         {
             Pause();
             Released = true;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            Release();
         }
 
         public override string ToString()
