@@ -80,6 +80,8 @@ namespace DrateRo.WelriTec
         ImageView imageViewDetailDown;
 
         bool BoolGotoNewActivity = true;
+        bool boolImageClickSet;
+        bool boolWebClickSet;
 
         AudioFocus ObjAudioFocus;
         float fCurrentVolume;
@@ -572,15 +574,17 @@ namespace DrateRo.WelriTec
             {
                 //Open in play store app
                 intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://search?q=Sample%20Publisher&c=apps"));
+                intent.AddFlags(ActivityFlags.NewTask);
+                StartActivity(intent);
             }
             catch (Exception)
             {
                 //Open in play store browser
                 intent = new Intent(Intent.ActionView,
            Android.Net.Uri.Parse("http://play.google.com/store/search?q=Sample%20Publisher&c=apps"));
+                intent.AddFlags(ActivityFlags.NewTask);
+                StartActivity(intent);
             }
-            intent.AddFlags(ActivityFlags.NewTask);
-            StartActivity(intent);
         }
 
 
@@ -591,15 +595,17 @@ namespace DrateRo.WelriTec
             {
                 //Open in play store app
                 intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=drateRo." + AppName));
+                intent.AddFlags(ActivityFlags.NewTask);
+                StartActivity(intent);
             }
             catch (ActivityNotFoundException)
             {
                 //Open in play store browser
                 intent = new Intent(Intent.ActionView,
            Android.Net.Uri.Parse("http://play.google.com/store/apps/details?id=drateRo." + AppName));
+                intent.AddFlags(ActivityFlags.NewTask);
+                StartActivity(intent);
             }
-            intent.AddFlags(ActivityFlags.NewTask);
-            StartActivity(intent);
         }
 
         private void HideAllBottomPanels()
@@ -722,7 +728,12 @@ namespace DrateRo.WelriTec
                 linearLayoutAllApps.Visibility = ViewStates.Visible;
 
                 // The auto-scroll starts 5 seconds after the panel appears and ticks every 10
-                // seconds. OnBackPressed disposes it.
+                // seconds. The one of an earlier showing is disposed first; OnBackPressed disposes
+                // the last.
+                if (timerAutoScroll != null)
+                {
+                    timerAutoScroll.Dispose();
+                }
                 timerAutoScroll = new Timer(x =>
                 {
                     FunctionAutoScroll();
@@ -825,8 +836,10 @@ namespace DrateRo.WelriTec
 
                     try
                     {
-                        if (Convert.ToString(objDR["ActionURL"]).Length > 0)
+                        // One handler serves every row: it opens the ActionURL of the row shown.
+                        if (Convert.ToString(objDR["ActionURL"]).Length > 0 && !boolWebClickSet)
                         {
+                            boolWebClickSet = true;
                             webView1.Click += (sender, eventArgs) =>
                             {
                                 try
@@ -893,8 +906,10 @@ namespace DrateRo.WelriTec
 
                 try
                 {
-                    if (Convert.ToString(objDR["ActionURL"]).Length > 0)
+                    // One handler serves every row: it opens the ActionURL of the row shown.
+                    if (Convert.ToString(objDR["ActionURL"]).Length > 0 && !boolImageClickSet)
                     {
+                        boolImageClickSet = true;
                         imageViewDetailDown.Click += (sender, eventArgs) =>
                         {
                             try
@@ -1322,6 +1337,7 @@ namespace DrateRo.WelriTec
                 {
                     Intent intent = new Intent(this, typeof(MainActivity));
                     this.StartActivity(intent);
+                    Finish();
                 }
             }
             catch (Exception ex)
@@ -1402,6 +1418,7 @@ namespace DrateRo.WelriTec
 
                     if (_player != null)
                     {
+                        _player.Release();
                         _player.Dispose();
                     }
 
@@ -1518,6 +1535,10 @@ namespace DrateRo.WelriTec
             if (objAdView1 != null)
             {
                 objAdView1.Destroy();
+            }
+            if (_player != null)
+            {
+                _player.Release();
             }
             base.OnDestroy();
         }
