@@ -190,6 +190,7 @@ namespace DrateRo.WelriTec
                 t.Dispose();
                 tmpFinal.Dispose();
                 theIntrinsic.Dispose();
+                renderScript.Dispose();
             }
             catch
             {

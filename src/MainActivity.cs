@@ -658,9 +658,9 @@ namespace DrateRo.WelriTec
         {
             try
             {
-                // The banner is destroyed before base.OnDestroy. The refresh timer is not stopped
-                // here.
+                // The banner and its refresh timer are stopped before base.OnDestroy.
                 if (objAdView1 != null) objAdView1.Destroy();
+                if (timerCountDown != null) timerCountDown.Dispose();
                 base.OnDestroy();
             }
             catch (Exception ex)

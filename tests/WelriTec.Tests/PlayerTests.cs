@@ -71,9 +71,14 @@ namespace WelriTec.Tests
                 string screen = app.Do("tap imageButton_Prev").Screen;
                 Assert.Contains("text=\"Night Psalm\"", Line(screen, "textViewTime"));
                 Assert.Equal("Track3.wav", Player(screen).file);
+                // The track reached this way plays to its end (2.5 s) and shows the play icon again.
+                screen = app.Do("tap buttonStart", "tap button_ff", "tap button_ff", "wait 0.9").Screen;
+                Assert.Equal(("Track3.wav", false), (Player(screen).file, Player(screen).playing));
+                Assert.Contains("background=@android:17301540", Line(screen, "buttonStart"));
                 screen = app.Do("tap imageButton_Next").Screen;
                 Assert.Contains("text=\"Morning Prayer\"", Line(screen, "textViewTime"));
                 Assert.Equal("Track1.wav", Player(screen).file);
+                Assert.Single(app.Device.Players, p => !p.Released);
             }
         }
 
@@ -151,6 +156,8 @@ namespace WelriTec.Tests
                     Assert.Equal("MainActivity", Activity(app.Screen));
                     app.Do("wait 0.5");
                     Assert.DoesNotContain(app.Device.Players, p => p.IsPlaying);
+                    // The player screen is finished, and its player released with it.
+                    Assert.DoesNotContain(app.Device.Players, p => !p.Released);
                 }
             }
         }

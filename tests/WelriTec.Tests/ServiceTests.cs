@@ -106,6 +106,18 @@ namespace WelriTec.Tests
         }
 
         [Fact]
+        public void PlayerAppsList_ShownAgain_ScrollsOnTheNewShowingsTimerAlone()
+        {
+            // The list is shown at once for the bad address and again when the row's 3 s are over;
+            // the first showing's timer would scroll it 5 s after that first showing.
+            using (var app = new AppRun(Row(3, 3, "not an address")))
+            {
+                app.Launch().Do("item listView_HomeScreen 0").WaitFor(s => Line(s, "linearLayoutAllApps") == "linearLayoutAllApps LinearLayout");
+                Assert.StartsWith("listView ListView rows=4 first=0 ", Line(app.Do("wait 6.5").Screen, "listView"));
+            }
+        }
+
+        [Fact]
         public void PlayerBottomPanel_ContentTypeZero_LeavesItEmpty()
         {
             using (var app = new AppRun(Row(3, 1, "{base}www/page.html"), Row(0, 1)))
