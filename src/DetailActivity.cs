@@ -318,15 +318,15 @@ namespace DrateRo.WelriTec
                 {
                     textViewTime.SetTextColor(Color.ParseColor("#2b2b2b"));
                     textViewHeading.SetShadowLayer(0, 0, 0, Color.Transparent);
-                    textViewHeading.SetBackgroundResource(17301683);
+                    textViewHeading.SetBackgroundResource(Android.Resource.Drawable.DialogHoloLightFrame);
                     textViewHeading.SetTextColor(Color.ParseColor("#2b2b2b"));
 
                     textViewMoreDevotionalHeading.SetShadowLayer(0, 0, 0, Color.Transparent);
-                    textViewMoreDevotionalHeading.SetBackgroundResource(17301683);
+                    textViewMoreDevotionalHeading.SetBackgroundResource(Android.Resource.Drawable.DialogHoloLightFrame);
                     textViewMoreDevotionalHeading.SetTextColor(Color.ParseColor("#2b2b2b"));
 
                     linearLayoutMain.SetBackgroundColor(Color.White);
-                    linearLayout2.SetBackgroundResource(17301683);
+                    linearLayout2.SetBackgroundResource(Android.Resource.Drawable.DialogHoloLightFrame);
                     linearLayout7.SetBackgroundResource(17301653);
 
                     checkBoxPlayAll.SetTextColor(Color.Black);
@@ -1005,7 +1005,7 @@ namespace DrateRo.WelriTec
                     }
                     else
                     {
-                        Pause(0);
+                        Pause(AudioFocus.None);
                     }
                 }
             }
@@ -1024,8 +1024,8 @@ namespace DrateRo.WelriTec
                     if (_player.IsPlaying)
                     {
                         // The loss type is kept so that RestoreAudio can decide whether to resume.
-                        // If the player was not playing, 0 is stored instead, so a later gain does
-                        // not start audio the user had paused.
+                        // If the player was not playing, None is stored instead, so a later gain
+                        // does not start audio the user had paused.
                         this.ObjAudioFocus = focusChange;
                         buttonStart.SetBackgroundResource(Android.Resource.Drawable.IcMediaPlay);
                         _player.Pause();
@@ -1037,7 +1037,7 @@ namespace DrateRo.WelriTec
                     }
                     else
                     {
-                        this.ObjAudioFocus = 0;
+                        this.ObjAudioFocus = AudioFocus.None;
                     }
                 }
             }

@@ -120,7 +120,7 @@ namespace DrateRo.WelriTec
                 // still rebuilds the adapter.
                 if (DevotionalHelperClass.Theme == 1)
                 {
-                    Heading.SetBackgroundResource(17301683);
+                    Heading.SetBackgroundResource(Android.Resource.Drawable.DialogHoloLightFrame);
                     Heading.SetTextColor(Android.Graphics.Color.ParseColor("#2b2b2b"));
                     Heading.SetShadowLayer(0, 0, 0, Android.Graphics.Color.Transparent);
                     linearLayoutMain.SetBackgroundColor(Android.Graphics.Color.White);
