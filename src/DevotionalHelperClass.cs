@@ -164,7 +164,7 @@ namespace DrateRo.WelriTec
             // exception is not caught, because this line is outside the try.
             int w = Convert.ToInt32(Math.Round(originalBitmap.Width * BITMAP_SCALE));
             int h = Convert.ToInt32(Math.Round(originalBitmap.Height * BITMAP_SCALE));
-            Bitmap inputBitmap = Bitmap.CreateScaledBitmap(originalBitmap, (int)w, (int)h, false);
+            Bitmap inputBitmap = Bitmap.CreateScaledBitmap(originalBitmap, w, h, false);
             Bitmap outputBitmap = Bitmap.CreateBitmap(inputBitmap);
             try
             {

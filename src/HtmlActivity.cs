@@ -303,8 +303,7 @@ namespace DrateRo.WelriTec
                                     // 100. Example: a saved volume of 10 gives log(90)/log(100),
                                     // about 0.977. A saved volume of 100 or more gives an infinite
                                     // or NaN gain.
-                                    double numerator = Math.Log(max - fCurrentVolume);
-                                    float log1 = (float)(numerator / Math.Log(max));
+                                    float log1 = (float)(Math.Log(max - fCurrentVolume) / Math.Log(max));
                                     _player.SetVolume(log1, log1);
                                 }
                             }
