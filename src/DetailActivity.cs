@@ -439,7 +439,7 @@ namespace DrateRo.WelriTec
 
                                     RunOnUiThread(() =>
                                     {
-                                        LoadBottmPanelContent();
+                                        LoadBottomPanelContent();
                                     });
 
                                     await Task.Delay(Convert.ToInt32(objDR["Duration"]) * 1000);
@@ -470,7 +470,7 @@ namespace DrateRo.WelriTec
                             intShowContentId = 1;
                             RunOnUiThread(() =>
                             {
-                                LoadBottmPanelContent();
+                                LoadBottomPanelContent();
                             });
                         }
 
@@ -486,7 +486,7 @@ namespace DrateRo.WelriTec
                     intShowContentId = 1;
                     RunOnUiThread(() =>
                     {
-                        LoadBottmPanelContent();
+                        LoadBottomPanelContent();
                     });
                 }
 
@@ -498,13 +498,13 @@ namespace DrateRo.WelriTec
         {
             try
             {
-                int intImageResourceId = Convert.ToInt32(tableItems[e.Position].SubHeading);
+                int intOption = Convert.ToInt32(tableItems[e.Position].SubHeading);
 
                 // Only rows numbered 201 through 1000 act on click. The AppPkgName{n} string picks
                 // a special action or names an app to open.
-                if (intImageResourceId >= 201 && intImageResourceId <= 1000)
+                if (intOption >= 201 && intOption <= 1000)
                 {
-                    string strAppPkgName = GetString(Resources.GetIdentifier("AppPkgName" + intImageResourceId.ToString(), "string", ApplicationInfo.PackageName));
+                    string strAppPkgName = GetString(Resources.GetIdentifier("AppPkgName" + intOption.ToString(), "string", ApplicationInfo.PackageName));
 
                     switch (strAppPkgName)
                     {
@@ -621,7 +621,7 @@ namespace DrateRo.WelriTec
             { }
         }
 
-        private void LoadBottmPanelContent()
+        private void LoadBottomPanelContent()
         {
             // Every panel change starts from all panels hidden and the web view blanked, so at
             // most one panel is visible.
@@ -753,7 +753,7 @@ namespace DrateRo.WelriTec
             {
                 int intImageResourceId;
                 string strFromPlayStoreText;
-                string strPackageName;
+                string strAppIcon;
 
                 int FromPlayStoreAppEnd = Convert.ToInt32(GetString(Resource.String.FromPlayStoreAppEnd));
 
@@ -767,8 +767,8 @@ namespace DrateRo.WelriTec
                     try
                     {
                         strFromPlayStoreText = GetString(Resources.GetIdentifier("AppCaption" + ctr.ToString(), "string", ApplicationInfo.PackageName));
-                        strPackageName = GetString(Resources.GetIdentifier("AppIcon" + ctr.ToString(), "string", ApplicationInfo.PackageName));
-                        intImageResourceId = Resources.GetIdentifier(strPackageName.ToLower(), "drawable", ApplicationInfo.PackageName);
+                        strAppIcon = GetString(Resources.GetIdentifier("AppIcon" + ctr.ToString(), "string", ApplicationInfo.PackageName));
+                        intImageResourceId = Resources.GetIdentifier(strAppIcon.ToLower(), "drawable", ApplicationInfo.PackageName);
 
                         tableItems.Add(new TableItem
                         {
@@ -788,8 +788,8 @@ namespace DrateRo.WelriTec
                     try
                     {
                         strFromPlayStoreText = GetString(Resources.GetIdentifier("AppCaption" + ctr.ToString(), "string", ApplicationInfo.PackageName));
-                        strPackageName = GetString(Resources.GetIdentifier("AppIcon" + ctr.ToString(), "string", ApplicationInfo.PackageName));
-                        intImageResourceId = Resources.GetIdentifier(strPackageName.ToLower(), "drawable", ApplicationInfo.PackageName);
+                        strAppIcon = GetString(Resources.GetIdentifier("AppIcon" + ctr.ToString(), "string", ApplicationInfo.PackageName));
+                        intImageResourceId = Resources.GetIdentifier(strAppIcon.ToLower(), "drawable", ApplicationInfo.PackageName);
 
                         tableItems.Add(new TableItem
                         {
@@ -872,7 +872,7 @@ namespace DrateRo.WelriTec
                     // Setting the id to 1 before re-entering guarantees the recursion ends in
                     // ShowWelriTec.
                     intShowContentId = 1;
-                    LoadBottmPanelContent();
+                    LoadBottomPanelContent();
                 }
 
             }
@@ -881,7 +881,7 @@ namespace DrateRo.WelriTec
                 MethodBase x = System.Reflection.MethodInfo.GetCurrentMethod();
                 DevotionalHelperClass.ReportError(GetString(Resource.String.CrashLogURLPath), ApplicationInfo.PackageName, x.ReflectedType.Name, x.Name, 0, 0, 0, 0, 0, 0, ex.ToString());
                 intShowContentId = 1;
-                LoadBottmPanelContent();
+                LoadBottomPanelContent();
             }
         }
 
@@ -942,7 +942,7 @@ namespace DrateRo.WelriTec
                 MethodBase x = System.Reflection.MethodInfo.GetCurrentMethod();
                 DevotionalHelperClass.ReportError(GetString(Resource.String.CrashLogURLPath), ApplicationInfo.PackageName, x.ReflectedType.Name, x.Name, NowPlaying, 1, checkBoxPlayAll.Checked ? 1 : 0, checkBoxRepeat.Checked ? 1 : 0, checkBoxRepeatAll.Checked ? 1 : 0, isBottomShowing, ex.ToString());
                 intShowContentId = 1;
-                LoadBottmPanelContent();
+                LoadBottomPanelContent();
             }
         }
 
@@ -957,7 +957,7 @@ namespace DrateRo.WelriTec
                     intShowContentId = 1;
                      RunOnUiThread(() =>
                     {
-                        LoadBottmPanelContent();
+                        LoadBottomPanelContent();
                     });
                 }
                 else

@@ -436,10 +436,10 @@ namespace DrateRo.WelriTec
                 }
                 else
                 {
-                    var Activity2 = new Intent(this, typeof(DetailActivity));
+                    var intent = new Intent(this, typeof(DetailActivity));
 
-                    Activity2.PutExtra("NowPlaying", intOption.ToString());
-                    StartActivity(Activity2);
+                    intent.PutExtra("NowPlaying", intOption.ToString());
+                    StartActivity(intent);
                 }
             }
             catch (Exception ex)
@@ -464,9 +464,9 @@ namespace DrateRo.WelriTec
                     mInterstitialAd.Show();
                 else
                 {
-                    var Activity2 = new Intent(this, typeof(HtmlActivity));
-                    Activity2.PutExtra("LanguageID", intOption.ToString());
-                    StartActivity(Activity2);
+                    var intent = new Intent(this, typeof(HtmlActivity));
+                    intent.PutExtra("LanguageID", intOption.ToString());
+                    StartActivity(intent);
                 }
             }
             catch (Exception ex)
