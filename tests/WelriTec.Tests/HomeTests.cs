@@ -5,7 +5,7 @@ using static WelriTec.Tests.AppRun;
 
 namespace WelriTec.Tests
 {
-    /// <summary>Jobs 1 to 5 and back on the home screen.</summary>
+    /// <summary>The home screen: its list, the theme, opening tracks, HTML items and app rows, and back.</summary>
     public class HomeTests
     {
         static string[] RowIds(string screen)

@@ -4,7 +4,7 @@ using static WelriTec.Tests.AppRun;
 
 namespace WelriTec.Tests
 {
-    /// <summary>Jobs 8 to 11 and back on the two player screens (tracks of 2, 3 and 2.5 s).</summary>
+    /// <summary>Playback, Next and Prev, Play All and the repeats, audio focus and back on the two player screens (tracks of 2, 3 and 2.5 s).</summary>
     public class PlayerTests
     {
         static AppRun Open(int row)

@@ -6,7 +6,7 @@ using static WelriTec.Tests.AppRun;
 
 namespace WelriTec.Tests
 {
-    /// <summary>Jobs 6, 7, 12 and the player's app list, against the devotional service replacement.</summary>
+    /// <summary>The service address, error reports, the player's bottom panel and its app list, against the devotional service replacement.</summary>
     public class ServiceTests
     {
         [Fact]
